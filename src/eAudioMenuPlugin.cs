@@ -21,7 +21,7 @@ namespace eAudioMenuPlugin
 		private Framework.UIComponent.BaseMenu menu = null;
 		private System.Windows.Forms.Timer timer;
 
-		private bool ready = true;
+		private bool ready = false;
 		private Framework.PluginInterface.UILayoutEnum type = Framework.PluginInterface.UILayoutEnum.LeftToRight;
 
 		/// <summary>

@@ -60,7 +60,7 @@ namespace Framework
 
 		private static void plugin_OnUpdateMenu(object sender, UpdateEventArgs args)
 		{
-			Console.WriteLine("update {0}: {1}", args.ID, string.Join(", ", args.UpdateObjects));
+			Console.WriteLine("update {0}: {1}, Ready {2}", args.ID, string.Join(", ", args.UpdateObjects), ((ISlideMenu)sender).Ready);
 		}
 
 		private static void Run(string command)

@@ -81,7 +81,6 @@ namespace eAudioMenuPlugin.Tests
 			eAudioMenuPlugin plugin = new eAudioMenuPlugin();
 			Assert.Equal(3500, plugin.ID);
 			Assert.Equal(UILayoutEnum.LeftToRight, plugin.Type);
-			Assert.True(plugin.Ready);
 
 			plugin.ShowMenu(0, new Point(100, 100));
 			BaseMenu menu = plugin.Menu;
@@ -112,9 +111,11 @@ namespace eAudioMenuPlugin.Tests
 			Stopwatch watch = Stopwatch.StartNew();
 			eAudioMenuPlugin plugin = new eAudioMenuPlugin();
 			plugin.OnUpdateMenu += delegate(object sender, UpdateEventArgs args) { updates.Add(args); };
+			Assert.False(plugin.Ready);
 
 			Pump(5000, () => updates.Count > 0);
 			Assert.InRange(watch.ElapsedMilliseconds, 2900, 4500);
+			Assert.True(plugin.Ready);
 			Pump(3500, () => false);
 			UpdateEventArgs update = Assert.Single(updates);
 			Assert.Equal(3500, update.ID);
