@@ -319,9 +319,7 @@ namespace eAudioMenuPlugin
 			Int32 Hwnd =  FindWindow(null, "eAudio Window");
 
 			// The LCID is sent as an integer, e.g. 1033 for en-US.
-			UInt32 umsg = (UInt32) System.Globalization.CultureInfo.CurrentUICulture.LCID;
-
-			PostMessage(Hwnd, eAudioMenu.WM_EA_COMMUNICATE, (Int32)MESSAGE.ID_NOTIFY_LANGUAGE, (Int32)umsg);
+			PostMessage(Hwnd, eAudioMenu.WM_EA_COMMUNICATE, (Int32)MESSAGE.ID_NOTIFY_LANGUAGE, System.Globalization.CultureInfo.CurrentUICulture.LCID);
 		}
 
 		private void listbox_SelectedIndexChanged(object sender, Framework.UIComponent.IndexChangedEventArgs args)
